@@ -858,7 +858,7 @@ namespace MW2
         #region ReadWriteClass
         private void WriteClass()
         {   if (cboClass.Text != "")
-            {   StreamWriter sw = new StreamWriter(Application.StartupPath + "\\" + cboClass.Text + ".dat", false);
+            {   StreamWriter sw = new StreamWriter(Path.Combine(Application.StartupPath, cboClass.Text + ".dat"), false);
                 if (cboClass.Text.ToUpper() != cboClass.Text)
                 {   foreach (ListViewItem li in lsvRace.Items)
                         if (li.Checked)
@@ -882,7 +882,7 @@ namespace MW2
 
         private void ReadClass()
         {   if (cboClass.Text != "")
-            {   StreamReader sr = new StreamReader(Application.StartupPath + "\\" + cboClass.Text + ".dat");
+            {   StreamReader sr = new StreamReader(Path.Combine(Application.StartupPath, cboClass.Text + ".dat"));
                 if (cboClass.Text.ToUpper() != cboClass.Text)
                 {   ClearChecks(lsvRace);
                     ClearChecks(lsvSex);
@@ -975,7 +975,7 @@ namespace MW2
         {   DirectoryInfo di = new DirectoryInfo(Application.StartupPath);
             FileInfo[] files = di.GetFiles("Colors.cfg");
             if (files.Length > 0)
-            {   StreamReader sr = new StreamReader(Application.StartupPath + "\\Colors.cfg");
+            {   StreamReader sr = new StreamReader(Path.Combine(Application.StartupPath, "Colors.cfg"));
                 string line = "";
                 string label = "";
                 string text = "";
@@ -1007,7 +1007,7 @@ namespace MW2
         }
 
         public void SaveColors()
-        {   StreamWriter sw = new StreamWriter(Application.StartupPath + @"\Colors.cfg", false);
+        {   StreamWriter sw = new StreamWriter(Path.Combine(Application.StartupPath, "Colors.cfg"), false);
             Label lbl;
             int backColor;
             foreach (Control c in panel1.Controls)

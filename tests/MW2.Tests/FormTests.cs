@@ -23,6 +23,18 @@ public class FormTests : IDisposable
         m_form.Dispose();
     }
 
+    void Reopen()
+    {
+        Dispose();
+        m_form = new Properties();
+        m_form.Show();
+    }
+
+    ComboBox Classes()
+    {
+        return (ComboBox)m_form.Controls.Find("cboClass", true)[0];
+    }
+
     ListView List(string name)
     {
         return (ListView)m_form.Controls.Find(name, true)[0];
@@ -62,6 +74,12 @@ public class FormTests : IDisposable
         return texts;
     }
 
+    void SaveClass(string name)
+    {
+        Classes().Text = name;
+        ((Button)m_form.Controls.Find("cmdClassAdd", true)[0]).PerformClick();
+    }
+
     Color Legend(string label)
     {
         return m_form.Controls.Find(label, true)[0].BackColor;
@@ -74,9 +92,7 @@ public class FormTests : IDisposable
         File.WriteAllText(file, "");
         try
         {
-            m_form.Close();
-            m_form = new Properties();
-            m_form.Show();
+            Reopen();
 
             Assert.Equal("Morrowind Character Calculator", m_form.Text);
             Assert.Equal(10, List("lsvRace").Items.Count);
@@ -89,7 +105,7 @@ public class FormTests : IDisposable
             Assert.Equal(27, List("lsvSkills").Items.Count);
             ListViewItem skill = Item("lsvSkills", "Long Blade");
             Assert.Equal(new string[] {"Wpn", "Com", "Str"}, new string[] {skill.SubItems[1].Text, skill.SubItems[2].Text, skill.SubItems[3].Text});
-            Assert.True(((ComboBox)m_form.Controls.Find("cboClass", true)[0]).Items.Contains("Listed"));
+            Assert.True(Classes().Items.Contains("Listed"));
         }
         finally
         {
@@ -198,5 +214,106 @@ public class FormTests : IDisposable
         Press("lsvFavored", "Strength", "cmdFavDel");
         Assert.Equal(new string[] {"Luck"}, Texts("lsvFavored"));
         Assert.Equal("45", Value("lsvAttribute", "Strength"));
+    }
+
+    [Fact]
+    public void ASavedClassIsListedAndRestoresWhatWasChecked()
+    {
+        string file = Path.Combine(Application.StartupPath, "Mage.dat");
+        try
+        {
+            Check("lsvRace", "Breton");
+            Check("lsvSex", "Female");
+            Check("lsvSpecialization", "Magic");
+            Press("lsvSkills", "Conjuration", "cmdMajAdd");
+            Press("lsvSkills", "Alteration", "cmdMajAdd");
+            Press("lsvSkills", "Alchemy", "cmdMinAdd");
+            Press("lsvAttribute", "Intelligence", "cmdFavAdd");
+            SaveClass("Mage");
+            Assert.True(File.Exists(file));
+
+            Reopen();
+            Assert.True(Classes().Items.Contains("Mage"));
+            Classes().SelectedItem = "Mage";
+            Assert.True(Item("lsvRace", "Breton").Checked);
+            Assert.True(Item("lsvSex", "Female").Checked);
+            Assert.True(Item("lsvSpecialization", "Magic").Checked);
+            Assert.Equal(new string[] {"Conjuration", "Alteration"}, Texts("lsvMajor"));
+            Assert.Equal(new string[] {"Alchemy"}, Texts("lsvMinor"));
+            Assert.Equal(new string[] {"Intelligence"}, Texts("lsvFavored"));
+            Assert.Equal("35", Value("lsvSkills", "Conjuration"));
+            Assert.Equal("25", Value("lsvSkills", "Alchemy"));
+            Assert.Equal("60", Value("lsvAttribute", "Intelligence"));
+        }
+        finally
+        {
+            File.Delete(file);
+        }
+    }
+
+    [Fact]
+    public void AnUppercaseClassKeepsTheCheckedRaceAndSex()
+    {
+        string file = Path.Combine(Application.StartupPath, "THIEF.dat");
+        try
+        {
+            Check("lsvRace", "Khajiit");
+            Check("lsvSex", "Male");
+            Check("lsvSpecialization", "Stealth");
+            SaveClass("THIEF");
+            Assert.Equal(new string[] {"Specialization:  Stealth"}, File.ReadAllLines(file));
+
+            Reopen();
+            Check("lsvRace", "Nord");
+            Check("lsvSex", "Female");
+            Classes().SelectedItem = "THIEF";
+            Assert.True(Item("lsvRace", "Nord").Checked);
+            Assert.True(Item("lsvSex", "Female").Checked);
+            Assert.True(Item("lsvSpecialization", "Stealth").Checked);
+        }
+        finally
+        {
+            File.Delete(file);
+        }
+    }
+
+    [Fact]
+    public void AnEmptyClassNameWritesNoFile()
+    {
+        int files = Directory.GetFiles(Application.StartupPath, "*.dat").Length;
+        Check("lsvRace", "Orc");
+        SaveClass("");
+        Assert.Equal(files, Directory.GetFiles(Application.StartupPath, "*.dat").Length);
+    }
+
+    [Fact]
+    public void ColorsCfgRecoloursTheLegendAndTheValuesAndIsWrittenBack()
+    {
+        string file = Path.Combine(Application.StartupPath, "Colors.cfg");
+        File.WriteAllLines(file, new string[] {"lbl5:  Red", "lbl60:  -16776961"});
+        try
+        {
+            Reopen();
+            Assert.Equal(Color.Red.ToArgb(), Legend("lbl5").ToArgb());
+            Assert.Equal(-16776961, Legend("lbl60").ToArgb());
+            Assert.Equal(Color.Peru, Legend("lbl10"));
+            Check("lsvRace", "Breton");
+            Check("lsvSex", "Female");
+            Check("lsvSpecialization", "Combat");
+            Press("lsvAttribute", "Intelligence", "cmdFavAdd");
+            Assert.Equal(-16776961, Item("lsvAttribute", "Intelligence").BackColor.ToArgb());
+            Assert.Equal(Color.Red.ToArgb(), Item("lsvSkills", "Sneak").BackColor.ToArgb());
+
+            File.Delete(file);
+            m_form.SaveColors();
+            Reopen();
+            Assert.Equal(Color.Red.ToArgb(), Legend("lbl5").ToArgb());
+            Assert.Equal(-16776961, Legend("lbl60").ToArgb());
+            Assert.Equal(Color.Peru.ToArgb(), Legend("lbl10").ToArgb());
+        }
+        finally
+        {
+            File.Delete(file);
+        }
     }
 }
