@@ -1203,8 +1203,8 @@ namespace MW2
 
         #region lsvMinorDragOver
         private void lsvMajMinDragOver(object sender, DragEventArgs e)
-        {   ListViewItem lvi = (ListViewItem)e.Data.GetData(e.Data.GetFormats(true)[0]);
-            if ((lvi.Tag != null) && 
+        {   ListViewItem lvi = e.Data.GetData(e.Data.GetFormats(true)[0]) as ListViewItem;
+            if ((lvi != null) && (lvi.Tag != null) && 
                 (lvi.Tag is tdsRace.tblSkillRow))
                 e.Effect = DragDropEffects.Copy;
         }
@@ -1212,8 +1212,8 @@ namespace MW2
 
         #region lsvMinorDragDrop
         private void lsvMinor_DragDrop(object sender, DragEventArgs e)
-        {   ListViewItem lvi = (ListViewItem)e.Data.GetData(e.Data.GetFormats(true)[0]);
-            if ((lvi.Tag != null) && 
+        {   ListViewItem lvi = e.Data.GetData(e.Data.GetFormats(true)[0]) as ListViewItem;
+            if ((lvi != null) && (lvi.Tag != null) && 
                 (lvi.Tag is tdsRace.tblSkillRow))
                 cmdAddDelClick(cmdMinAdd, new System.EventArgs());
         }
@@ -1221,8 +1221,8 @@ namespace MW2
 
         #region lsvMajorDragDrop
         private void lsvMajor_DragDrop(object sender, DragEventArgs e)
-        {   ListViewItem lvi = (ListViewItem)e.Data.GetData(e.Data.GetFormats(true)[0]);
-            if ((lvi.Tag != null) && 
+        {   ListViewItem lvi = e.Data.GetData(e.Data.GetFormats(true)[0]) as ListViewItem;
+            if ((lvi != null) && (lvi.Tag != null) && 
                 (lvi.Tag is tdsRace.tblSkillRow))
                 cmdAddDelClick(cmdMajAdd, new System.EventArgs());
         }
@@ -1238,8 +1238,8 @@ namespace MW2
 
         #region lsvFavoredDragOver
         private void lsvFavored_DragOver(object sender, DragEventArgs e)
-        {   ListViewItem lvi = (ListViewItem)e.Data.GetData(e.Data.GetFormats(true)[0]);
-            if ((lvi.Tag != null) && 
+        {   ListViewItem lvi = e.Data.GetData(e.Data.GetFormats(true)[0]) as ListViewItem;
+            if ((lvi != null) && (lvi.Tag != null) && 
                 (lvi.Tag is tdsRace.tblAttributeRow))
                 e.Effect = DragDropEffects.Copy;
         }
@@ -1247,8 +1247,8 @@ namespace MW2
 
         #region lsvFavoredDragDrop
         private void lsvFavored_DragDrop(object sender, DragEventArgs e)
-        {   ListViewItem lvi = (ListViewItem) e.Data.GetData(e.Data.GetFormats(true)[0]);
-            if ((lvi.Tag != null) && 
+        {   ListViewItem lvi = e.Data.GetData(e.Data.GetFormats(true)[0]) as ListViewItem;
+            if ((lvi != null) && (lvi.Tag != null) && 
                 (lvi.Tag is tdsRace.tblAttributeRow))
                 cmdAddDelClick(cmdFavAdd, new System.EventArgs());
         }

@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.IO;
+using System.Reflection;
 using System.Windows.Forms;
 using MW2;
 using Xunit;
@@ -195,6 +196,36 @@ public class FormTests : IDisposable
         Press("lsvSkills", "Block", "cmdMajAdd");
         Press("lsvMajor", "Block", "cmdMajDel");
         Assert.Empty(List("lsvMajor").Items);
+    }
+
+    DragDropEffects Drop(string list, IDataObject data)
+    {
+        DragEventArgs e = new DragEventArgs(data, 0, 0, 0, DragDropEffects.Copy, DragDropEffects.None);
+        foreach (string step in new string[] {"OnDragOver", "OnDragDrop"})
+            typeof(Control).GetMethod(step, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(List(list), new object[] {e});
+        return e.Effect;
+    }
+
+    [Fact]
+    public void DraggedSkillsAndAttributesAreAddedAndTextOrFilesFromOtherProgramsIgnored()
+    {
+        Item("lsvSkills", "Axe").Selected = true;
+        Assert.Equal(DragDropEffects.Copy, Drop("lsvMinor", new DataObject(Item("lsvSkills", "Axe"))));
+        Assert.Equal(new string[] {"Axe"}, Texts("lsvMinor"));
+        Item("lsvAttribute", "Luck").Selected = true;
+        Assert.Equal(DragDropEffects.None, Drop("lsvMajor", new DataObject(Item("lsvAttribute", "Luck"))));
+        Assert.Equal(DragDropEffects.Copy, Drop("lsvFavored", new DataObject(Item("lsvAttribute", "Luck"))));
+        Assert.Equal(new string[] {"Luck"}, Texts("lsvFavored"));
+
+        DataObject files = new DataObject(DataFormats.FileDrop, new string[] {"Warrior.dat"});
+        foreach (string list in new string[] {"lsvMajor", "lsvMinor", "lsvFavored"})
+        {
+            Assert.Equal(DragDropEffects.None, Drop(list, new DataObject("some text")));
+            Assert.Equal(DragDropEffects.None, Drop(list, files));
+        }
+        Assert.Empty(List("lsvMajor").Items);
+        Assert.Equal(new string[] {"Axe"}, Texts("lsvMinor"));
+        Assert.Equal(new string[] {"Luck"}, Texts("lsvFavored"));
     }
 
     [Fact]
