@@ -992,7 +992,7 @@ namespace MW2
                         {   if (c is Label)
                             {   Label lbl = (Label) c;
                                 if (lbl.Name == label)
-                                {   if (text.ToString().Substring(0, 1) == "-")
+                                {   if (text.Substring(0, 1) == "-")
                                         lbl.BackColor = Color.FromArgb(Convert.ToInt32(text));
                                     else
                                         lbl.BackColor = Color.FromName(text);
@@ -1195,9 +1195,8 @@ namespace MW2
 
         #region lsvattribute_ItemDrag
         private void lsvAttribute_ItemDrag(object sender, ItemDragEventArgs e)
-        {   ListViewItem lvi = (ListViewItem)e.Item;
-            lsvAttribute.Focus();
-            lsvAttribute.DoDragDrop(lvi, DragDropEffects.Copy);
+        {   lsvAttribute.Focus();
+            lsvAttribute.DoDragDrop(e.Item, DragDropEffects.Copy);
         }
         #endregion
 
@@ -1230,9 +1229,8 @@ namespace MW2
 
         #region lsvSkills_ItemDrag
         private void lsvSkills_ItemDrag(object sender, ItemDragEventArgs e)
-        {   ListViewItem lvi = (ListViewItem) e.Item;
-            lsvSkills.Focus();
-            lsvSkills.DoDragDrop(lvi, DragDropEffects.Copy);
+        {   lsvSkills.Focus();
+            lsvSkills.DoDragDrop(e.Item, DragDropEffects.Copy);
         }
         #endregion
 
