@@ -1193,14 +1193,14 @@ namespace MW2
         }
         #endregion
 
-        #region lsvattribute_ItemDrag
+        #region lsvAttribute_ItemDrag
         private void lsvAttribute_ItemDrag(object sender, ItemDragEventArgs e)
         {   lsvAttribute.Focus();
             lsvAttribute.DoDragDrop(e.Item, DragDropEffects.Copy);
         }
         #endregion
 
-        #region lsvMinorDragOver
+        #region lsvMajMinDragOver
         private void lsvMajMinDragOver(object sender, DragEventArgs e)
         {   ListViewItem lvi = e.Data.GetData(e.Data.GetFormats(true)[0]) as ListViewItem;
             if ((lvi != null) && (lvi.Tag != null) && 
